@@ -34,7 +34,7 @@ public class EnemyScript : MonoBehaviour
 	public GameObject playerObject;
 	public GameObject deathExplosion;
 	public Renderer[] renderers;
-	public TorchScript torchScript;
+	public TorchController torchScript;
 	public bool enemyScreamed;
 	public AmbientSoundControl ambientSoundScript;
 	
@@ -42,7 +42,7 @@ public class EnemyScript : MonoBehaviour
 		this.enemySpawn = (EnemySpawn)GameObject.Find("Scripts").GetComponent(typeof(EnemySpawn));
 		this.healthAndPickups = (HealthAndPickups)GameObject.Find("Player").GetComponent(typeof(HealthAndPickups));
 		this.mainGameScript = (MainGameScript)GameObject.Find("Scripts").GetComponent(typeof(MainGameScript));
-		this.torchScript = (TorchScript)GameObject.Find("Torch").GetComponent(typeof(TorchScript));
+		this.torchScript = (TorchController)GameObject.Find("Torch").GetComponent(typeof(TorchController));
 		this.ambientSoundScript = (AmbientSoundControl)GameObject.Find("Scripts").GetComponent(typeof(AmbientSoundControl));
 		this.meleeWeapon = GameObject.Find("MeleeWeapon");
 		this.playerObject = GameObject.Find("Graphics");

@@ -7,7 +7,7 @@ using System.Collections;
 public class HealthAndPickups : MonoBehaviour {
 
 	public FlareGun flareGun;
-	public Torch torch;
+	public TorchController torch;
 	public int playerHealth;
 	public bool playerDeath;
 	public float randomAmmoAmount;
@@ -22,7 +22,7 @@ public class HealthAndPickups : MonoBehaviour {
 		heartBeatLength = 0;
 		playerDeath = false;
 		
-		torch = GameObject.Find("Torch").GetComponent(typeof(Torch)) as Torch;
+		torch = GameObject.Find("Torch").GetComponent(typeof(TorchController)) as TorchController;
 		flareGun = GameObject.Find ("FlareSpawn").GetComponent(typeof(FlareGun)) as FlareGun;
 		
 		playerHealth = 5;

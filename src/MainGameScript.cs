@@ -13,7 +13,7 @@ public class MainGameScript : MonoBehaviour
     public RoomGen roomGen;
     public HealthAndPickups healthAndPickups;
     public FlareGun flareGunScript;
-    public Torch torchScript;
+    public TorchController torchScript;
     public ObjectGen objectGen;
 
     public bool gamePaused;
@@ -100,7 +100,7 @@ public class MainGameScript : MonoBehaviour
 
         flareGunScript = (FlareGun)GameObject.Find("FlareSpawn").GetComponent(typeof(FlareGun));
 
-        torchScript = (Torch)GameObject.Find("Torch").GetComponent(typeof(Torch));
+        torchScript = (TorchController)GameObject.Find("Torch").GetComponent(typeof(TorchController));
 
         objectGen = (ObjectGen)GameObject.Find("Scripts").GetComponent(typeof(ObjectGen));
 

@@ -23,7 +23,7 @@ public GameObject player;
 public RoomGen roomGen;
 public MainGameScript mainGameScript;
 public FlareGun flareGunScript;
-public torch torchScript;
+public TorchController torchScript;
 public HealthAndPickups healthAndPickups;
 public GameObject meleeWeapon;
 public bool liftGoingDown;
@@ -34,7 +34,7 @@ public void Awake () {
 	mainGameScript = GameObject.Find("Scripts").GetComponent<MainGameScript>();
 
 	flareGunScript = GameObject.Find("FlareSpawn").GetComponent<FlareGun>();
-	torchScript = GameObject.Find("Torch").GetComponent<torch>();
+	torchScript = GameObject.Find("Torch").GetComponent<TorchController>();
 	healthAndPickups = GameObject.Find("Player").GetComponent<HealthAndPickups>();
 	endLift = GameObject.Find("EndLift");
 	frontDoorOpen = GameObject.Find("FrontDoor");

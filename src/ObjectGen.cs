@@ -129,7 +129,8 @@ public class ObjectGen : MonoBehaviour {
 	
 	public void GenerateObjects ()
 	{
-		// Must run before the loop so the count uses the current room's area.
+		// Measures the walls as they stand now, so the count uses the current room's area.
+		Update();
 		AmountObjectsToGenerate();
 		
 		// Clearing lets props from the last room be picked again.

@@ -500,6 +500,7 @@ public class MainGameScript : MonoBehaviour
         meleeWeaponGot = false;
         flareTutorialDone = false;
         flareGunGot = false;
+        tutorialEnemyKilled = false;
         flareGun.SetActive(false);
         meleeWeapon.SetActive(false);
         torch.SetActive(false);

@@ -44,7 +44,7 @@ public class EnemyScript : MonoBehaviour
 		this.mainGameScript = (MainGameScript)GameObject.Find("Scripts").GetComponent(typeof(MainGameScript));
 		this.torchScript = (TorchController)GameObject.Find("Torch").GetComponent(typeof(TorchController));
 		this.ambientSoundScript = (AmbientSoundControl)GameObject.Find("Scripts").GetComponent(typeof(AmbientSoundControl));
-		this.meleeWeapon = GameObject.Find("MeleeWeapon");
+		this.meleeWeapon = this.mainGameScript.meleeWeapon;
 		this.playerObject = GameObject.Find("Graphics");
 		this.enemySpeedConst = 2;
 		this.enemySpeed = this.enemySpeedConst;

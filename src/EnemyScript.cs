@@ -72,6 +72,12 @@ public class EnemyScript : MonoBehaviour
 					&& !this.enemyAttacking)) {
 			this.StartCoroutine_Auto(this.EnemyAttack());
 		}
+		if ((((Vector3.Distance(this.transform.position, this.playerObject.transform.position) < this.enemyJumpDistance) 
+					&& !this.enemyKilled) 
+					&& !this.enemyJumped)) {
+			this.enemyJumped = true;
+			this.StartCoroutine_Auto(this.EnemyJump());
+		}
 		if (((this.enemyHealth < 1) 
 					&& !this.enemyKilled)) {
 			this.enemyKilled = true;
@@ -140,6 +146,7 @@ public class EnemyScript : MonoBehaviour
 		this.meleeWeapon.audio.Play();
 		yield return new WaitForSeconds(0.3f);
 		this.enemyMeleeHit = true;
+		this.StartCoroutine_Auto(this.EnemyHitFlash());
 		yield return new WaitForSeconds(0.2f);
 		this.enemyMeleeHit = false;
 	}

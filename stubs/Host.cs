@@ -93,6 +93,12 @@ namespace UnityEngine
             foreach (var c in go.transform.children.ToList()) Wake(c.gameObject);
         }
 
+        // Coroutines end when their owner's object is deactivated, as in Unity.
+        internal static void Halt()
+        {
+            foreach (var c in coroutines.Where(c => !c.owner.gameObject.activeInHierarchy)) c.done = true;
+        }
+
         static object Call(MonoBehaviour b, string message, object arg = null)
         {
             var m = b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,

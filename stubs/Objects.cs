@@ -51,6 +51,7 @@ namespace UnityEngine
             if (active == value) return;
             active = value;
             if (value) Host.Wake(this);
+            else Host.Halt();
         }
 
         public static GameObject Find(string name) =>

@@ -178,15 +178,21 @@ public class RuleTests : Game
         Assert.False(Caster.liftGoingDown);
     }
 
-    [Fact]
-    public void MeleeHurtsARoundEnemyThatCameWhileTheGunWasInHand()
+    /// <summary>The first enemy of a round in a random room after the flare room, the gun in hand.</summary>
+    static EnemyScript FirstRoundEnemy()
     {
         ToFlareRoom();
         RandomRoom();
         Health.playerHealth = 100;
         Run("go SpawnTrigger 0");
         while (Enemies.Length == 0) Run("wait 0.02");
-        var enemy = Enemies[0];
+        return Enemies[0];
+    }
+
+    [Fact]
+    public void MeleeHurtsARoundEnemyThatCameWhileTheGunWasInHand()
+    {
+        var enemy = FirstRoundEnemy();
         enemy.enemyJumped = true;
         string go = "go " + enemy.name;
         Run("scroll", "wait 0.6", go, "click", "wait 0.3");
@@ -232,12 +238,7 @@ public class RuleTests : Game
     [Fact]
     public void FlareKillsOutrightThenDiesDown()
     {
-        ToFlareRoom();
-        RandomRoom();
-        Health.playerHealth = 100;
-        Run("go SpawnTrigger 0");
-        while (Enemies.Length == 0) Run("wait 0.02");
-        var enemy = Enemies[0];
+        var enemy = FirstRoundEnemy();
         Run("go " + enemy.name + " 4", "click", "wait 0.1");
         Assert.True(enemy.enemyKilled);
         var flare = Obj("Flare");

@@ -99,18 +99,16 @@ namespace UnityEngine
             foreach (var c in coroutines.Where(c => !c.owner.gameObject.activeInHierarchy)) c.done = true;
         }
 
-        static object Call(MonoBehaviour b, string message, object arg = null)
+        static void Call(MonoBehaviour b, string message, object arg = null)
         {
             var m = b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
                 null, arg == null ? Type.EmptyTypes : new[] { arg.GetType() }, null);
-            if (m == null) return null;
+            if (m == null) return;
             try
             {
-                object result = m.Invoke(b, arg == null ? null : new[] { arg });
-                if (result is IEnumerator routine) b.StartCoroutine(routine);
-                return result;
+                if (m.Invoke(b, arg == null ? null : new[] { arg }) is IEnumerator routine) b.StartCoroutine(routine);
             }
-            catch (TargetInvocationException e) { Report(e.InnerException); return null; }
+            catch (TargetInvocationException e) { Report(e.InnerException); }
         }
 
         // An exception in a script is printed as one line and the loop goes on, as in Unity.

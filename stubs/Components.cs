@@ -35,8 +35,6 @@ namespace UnityEngine
             set { own = (Material[])value.Clone(); }
         }
 
-        public Material material => materials.FirstOrDefault();
-
         internal override void OnCopied() { shared = own ?? shared; own = null; }
     }
 

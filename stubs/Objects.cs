@@ -98,7 +98,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
-        public Component[] GetComponents(Type type) => gameObject.GetComponents(type);
         public T[] GetComponentsInChildren<T>() where T : Component => gameObject.GetComponentsInChildren<T>();
 
         public AudioSource audio => gameObject.audio;

@@ -1,7 +1,8 @@
 // Small working replacement for iTween, written from the scripts' calls (not served by any
-// registry here): MoveBy, RotateBy and FadeTo run as a component on the target, on scaled time,
-// from where the object is when they start to exactly start + amount. "linear" is linear; every
-// other ease type is a smooth curve from 0 to 1. "loopType" "loop" repeats for ever.
+// registry here): MoveBy, RotateBy and FadeTo run as a component on the target, on scaled time.
+// MoveBy and RotateBy add each frame's share of the amount to wherever the object is then, so a
+// move of its parent meanwhile adds to it, and the shares sum to exactly the amount. "linear" is
+// linear; every other ease type is a smooth curve from 0 to 1. "loopType" "loop" repeats for ever.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -11,9 +12,8 @@ public class iTween : MonoBehaviour
     enum Kind { Move, Rotate, Fade }
 
     Kind kind;
-    Vector3 amount, startPosition;
-    Quaternion startRotation;
-    float startAlpha, targetAlpha, duration, elapsed;
+    Vector3 amount;
+    float startAlpha, targetAlpha, duration, elapsed, done;
     bool linear, loop;
 
     public static Hashtable Hash(params object[] pairs)
@@ -48,9 +48,7 @@ public class iTween : MonoBehaviour
 
     void Begin()
     {
-        elapsed = 0;
-        startPosition = transform.position;
-        startRotation = transform.localRotation;
+        elapsed = done = 0;
         if (guiTexture != null) startAlpha = guiTexture.color.a;
     }
 
@@ -66,8 +64,9 @@ public class iTween : MonoBehaviour
 
     void Apply(float f)
     {
-        if (kind == Kind.Move) transform.position = startPosition + amount * f;
-        else if (kind == Kind.Rotate) transform.localRotation = startRotation * Quaternion.Euler(amount * (360 * f));
+        if (kind == Kind.Move) transform.position += amount * (f - done);
+        else if (kind == Kind.Rotate) transform.localRotation *= Quaternion.Euler(amount * (360 * (f - done)));
         else { Color c = guiTexture.color; c.a = startAlpha + (targetAlpha - startAlpha) * f; guiTexture.color = c; }
+        done = f;
     }
 }

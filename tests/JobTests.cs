@@ -213,7 +213,7 @@ public class JobTests : Game
         Assert.Equal(top, lift.position.y);
         Assert.False(Caster.liftDown);
         Run("wait 0.5");
-        Assert.Equal(0, Obj("LiftLever").transform.eulerAngles.z, 1);
+        Assert.Equal(0, System.Math.Round(Obj("LiftLever").transform.eulerAngles.z) % 360);
     }
 
     [Fact]

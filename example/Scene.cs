@@ -111,10 +111,15 @@ public static class Scene
                 i < 3 ? "SafeRoomAmmo" : "SafeRoomBattery"), 0.3f, 0.3f, 0.3f);
         Box(Make("ToolRack01", null, -5, 1, 20, "Objects"));
         Box(Make("ToolRack02", null, 5, 1, 20, "Objects"));
+        // The HUD starts hidden, as in the Inspector; the scripts show each piece at its moment.
         foreach (var name in new[] { "FlareAmmo", "FlareAmmoAll", "TorchBatteryLevel", "Crosshair", "DamageBloodLeft", "DamageBloodRight" })
-            Make(name).AddComponent<GUITexture>().texture = new Texture2D { name = name };
+        {
+            var hud = Make(name).AddComponent<GUITexture>();
+            hud.texture = new Texture2D { name = name };
+            hud.enabled = false;
+        }
         Make("TitleScreen", Make("Title")).AddComponent<GUITexture>().texture = new Texture2D { name = "TitleScreen" };
-        foreach (var name in new[] { "AmmoText", "GameOver", "GameOverScore", "FPS" }) Add<GUIText>(Make(name));
+        foreach (var name in new[] { "AmmoText", "GameOver", "GameOverScore", "FPS" }) Make(name).AddComponent<GUIText>().enabled = name == "FPS";
         Add<FPS>(GameObject.Find("FPS"));
 
         var enemy = Prefab("Enemy", "Enemy", 1, 2, 1);
@@ -158,8 +163,10 @@ public static class Scene
         Host.Release(key); Frames(Step);
     }
 
-    /// <summary>The first-person controller's part: puts the camera d units from the object, level
-    /// with it, on the side toward PlayerRoomSpawn, facing it.</summary>
+    /// <summary>The first-person controller's part: walks the Player on the floor to d units from
+    /// the object, on the side toward PlayerRoomSpawn, turned (Player yaw, PlayerCamera pitch) so
+    /// that the camera looks at the object's centre. It keeps its height, but stands on the lift,
+    /// whose EndLift is at the Player's height when up, to reach the lift's lever and button.</summary>
     public static bool Go(string name, float d = 2)
     {
         var target = GameObject.Find(name);
@@ -170,8 +177,10 @@ public static class Scene
         dir = dir.magnitude < 0.01f ? Vector3.forward : dir.normalized;
         var camera = GameObject.Find("PlayerCamera").transform;
         player.transform.rotation = Quaternion.LookRotation(-dir);
-        camera.localRotation = Quaternion.identity;
-        player.transform.position = t + dir * d - (camera.position - player.transform.position);
+        var on = target.transform.parent;
+        float y = on != null && on.name == "EndLift" ? on.position.y : player.transform.position.y;
+        player.transform.position = new Vector3(t.x + dir.x * d, y, t.z + dir.z * d);
+        camera.localRotation = Quaternion.Euler((float)(Math.Atan2(camera.position.y - t.y, d) * 180 / Math.PI), 0, 0);
         return true;
     }
 
@@ -180,15 +189,25 @@ public static class Scene
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return true;
-        float Number(int i, float fallback) => words.Length > i ? float.Parse(words[i], CultureInfo.InvariantCulture) : fallback;
+        float n = 0;
+        bool Number(int i, float fallback)
+        {
+            n = fallback;
+            return words.Length <= i || float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out n);
+        }
         switch (words[0])
         {
-            case "wait": Frames(Number(1, 1)); return true;
-            case "press": Press(words[1]); return true;
+            case "wait":
+                if (!Number(1, 1)) return false;
+                Frames(n); return true;
+            case "press":
+                if (words.Length < 2) return false;
+                Press(words[1]); return true;
             case "click": Press("fire1"); return true;
             case "scroll": Host.Scroll(1); Frames(Step); return true;
             case "go":
-                if (!Go(words[1], Number(2, 2))) Console.WriteLine("no active object " + words[1]);
+                if (words.Length < 2 || !Number(2, 2)) return false;
+                if (!Go(words[1], n)) Console.WriteLine("no active object " + words[1]);
                 return true;
             case "hud":
                 foreach (var go in Host.Objects())

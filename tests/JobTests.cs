@@ -262,7 +262,7 @@ public class JobTests : Game
         Assert.Equal("GunUp", Main.flareGun.animation.played);
         Assert.Equal("10", Obj("AmmoText").guiText.text);
         Assert.Equal("flareAmmoTexture2", Obj("FlareAmmo").guiTexture.texture.name);
-        Run("click");
+        Run("go EndDoorButton 6", "click");
         var flare = Obj("Flare");
         Assert.Equal(60, flare.rigidbody.velocity.magnitude, 2);
         Assert.Equal("Recoil", Main.flareGun.animation.played);

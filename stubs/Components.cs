@@ -100,9 +100,10 @@ namespace UnityEngine
         internal bool Holds(Vector3 p) =>
             p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z;
 
-        internal bool Overlaps(Collider o)
+        /// <summary>Whether the two boxes overlap once this one is grown by margin (shrunk if negative).</summary>
+        internal bool Overlaps(Collider o, float margin = 0)
         {
-            Vector3 a = min, b = max, c = o.min, d = o.max;
+            Vector3 m = new Vector3(margin, margin, margin), a = min - m, b = max + m, c = o.min, d = o.max;
             return a.x < d.x && c.x < b.x && a.y < d.y && c.y < b.y && a.z < d.z && c.z < b.z;
         }
 

@@ -217,56 +217,76 @@ namespace UnityEngine
 
         static bool Body(Collider c) => c is CharacterController || c.gameObject.rigidbody != null;
 
+        // A body is in contact with a box within Touch of it; Skin is how far it may go into a box
+        // and still be held by it, so that rounding cannot let it through.
+        const float Touch = 0.01f, Skin = 0.001f;
+
+        // Contacts that scripts made since the last step count, even where the move then ends them;
+        // then those that the move makes.
         static void StepPhysics()
         {
             var all = Colliders().ToList();
+            var before = Touching(all).ToList();
             foreach (var rb in scene.Where(g => g.activeInHierarchy).Select(g => g.rigidbody).Where(r => r != null).ToList())
                 Move(rb, all);
 
             var now = new HashSet<(Collider, Collider)>();
+            foreach (var (a, b) in before.Concat(Touching(all)))
+            {
+                if (!now.Add((a, b))) continue;
+                bool entered = !contacts.Contains((a, b));
+                if (a.isTrigger || b.isTrigger)
+                {
+                    if (entered) { Send(a.gameObject, "OnTriggerEnter", b); Send(b.gameObject, "OnTriggerEnter", a); }
+                    continue;
+                }
+                string message = entered ? "OnCollisionEnter" : "OnCollisionStay";
+                Send(a.gameObject, message, new Collision { collider = b });
+                Send(b.gameObject, message, new Collision { collider = a });
+                if (!entered) continue;
+                if (a is CharacterController) Send(a.gameObject, "OnControllerColliderHit", new ControllerColliderHit { collider = b });
+                if (b is CharacterController) Send(b.gameObject, "OnControllerColliderHit", new ControllerColliderHit { collider = a });
+            }
+            contacts = now;
+        }
+
+        static IEnumerable<(Collider, Collider)> Touching(List<Collider> all)
+        {
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    if (a.gameObject == b.gameObject || !(Body(a) || Body(b)) || !a.Overlaps(b)) continue;
-                    now.Add((a, b));
-                    bool entered = !contacts.Contains((a, b));
-                    if (a.isTrigger || b.isTrigger)
-                    {
-                        if (entered) { Send(a.gameObject, "OnTriggerEnter", b); Send(b.gameObject, "OnTriggerEnter", a); }
-                        continue;
-                    }
-                    string message = entered ? "OnCollisionEnter" : "OnCollisionStay";
-                    Send(a.gameObject, message, new Collision { collider = b });
-                    Send(b.gameObject, message, new Collision { collider = a });
-                    if (!entered) continue;
-                    if (a is CharacterController) Send(a.gameObject, "OnControllerColliderHit", new ControllerColliderHit { collider = b });
-                    if (b is CharacterController) Send(b.gameObject, "OnControllerColliderHit", new ControllerColliderHit { collider = a });
+                    if (a.gameObject != b.gameObject && (Body(a) || Body(b)) && a.Overlaps(b, a.isTrigger || b.isTrigger ? 0 : Touch))
+                        yield return (a, b);
                 }
-            contacts = now;
         }
 
-        // Moves by the velocity, held on frozen axes, and stops just inside the first solid box in
-        // the way, so that a fast body cannot pass through one between frames.
+        // Gravity (Unity's default 9.81) pulls on a free y axis; the body moves by its velocity, held
+        // on frozen axes. It stops touching the first solid box it would go into, and loses its
+        // velocity; a box it starts inside does not hold it.
         static void Move(Rigidbody rb, List<Collider> all)
         {
             var k = rb.constraints;
+            if (rb.useGravity && (k & RigidbodyConstraints.FreezePositionY) == 0) rb.velocity.y -= 9.81f * Time.deltaTime;
             Vector3 v = rb.velocity;
             Vector3 d = new Vector3(
                 (k & RigidbodyConstraints.FreezePositionX) != 0 ? 0 : v.x,
                 (k & RigidbodyConstraints.FreezePositionY) != 0 ? 0 : v.y,
                 (k & RigidbodyConstraints.FreezePositionZ) != 0 ? 0 : v.z) * Time.deltaTime;
-            float length = d.magnitude;
-            if (length < 1e-7f) return;
+            if (d.magnitude < 1e-7f) return;
             var own = rb.collider;
             float t = 1;
+            bool stopped = false;
             if (own != null && own.enabled && !own.isTrigger)
-                foreach (var c in all.Where(c => c.gameObject != rb.gameObject && !c.isTrigger && !c.Overlaps(own)))
+                foreach (var c in all.Where(c => c.gameObject != rb.gameObject && !c.isTrigger && !c.Overlaps(own, -Skin)))
                 {
-                    float hit = c.Enter(rb.transform.position, d, own.size / 2);
-                    if (hit >= 0 && hit < t) t = Math.Min(1, hit + 0.01f / length);
+                    float into = c.Enter(rb.transform.position, d, own.size / 2 - new Vector3(Skin, Skin, Skin));
+                    if (into < 0 || into > 1) continue;
+                    t = Math.Min(t, c.Enter(rb.transform.position, d, own.size / 2));
+                    stopped = true;
                 }
             rb.transform.position += d * t;
+            if (stopped) rb.velocity = Vector3.zero;
         }
     }
 }

@@ -138,6 +138,7 @@ public class JobTests : Game
         Run("click");
         Assert.Equal("Hit", Main.meleeWeapon.animation.played);
         var enemy = TutorialEnemy();
+        enemy.enemyJumped = true;
         Run("wait 0.5", "go Enemy", "click");
         Assert.Equal(2, enemy.enemyHealth);
         Assert.Equal(3, enemy.enemySpeedConst);
@@ -275,6 +276,10 @@ public class JobTests : Game
         Run("click", "wait 1");
         Assert.Equal(2, Main.flareGunScript.gunAmmo);
         Assert.Equal(8, Main.flareGunScript.ammo);
+        Assert.Equal("DeadFlare", flare.tag);
+        Assert.Equal(0.1f, flare.transform.position.y, 2);
+        Assert.InRange(flare.transform.position.z, Obj("EndWall").transform.position.z, Obj("FrontWall").transform.position.z);
+        Assert.InRange(flare.transform.position.x, Obj("LeftWall").transform.position.x, Obj("RightWall").transform.position.x);
     }
 
     [Fact]

@@ -178,7 +178,8 @@ public class RuleTests : Game
         Assert.False(Caster.liftGoingDown);
     }
 
-    /// <summary>The first enemy of a round in a random room after the flare room, the gun in hand.</summary>
+    /// <summary>The first enemy of a round in a random room after the flare room, the gun in hand;
+    /// the rest of the round is called off, so that no other enemy stands in the way.</summary>
     static EnemyScript FirstRoundEnemy()
     {
         ToFlareRoom();
@@ -186,6 +187,7 @@ public class RuleTests : Game
         Health.playerHealth = 100;
         Run("go SpawnTrigger 0");
         while (Enemies.Length == 0) Run("wait 0.02");
+        Spawner.numEnemies = 0;
         return Enemies[0];
     }
 
@@ -248,13 +250,10 @@ public class RuleTests : Game
         float lit = light.intensity;
         Run("wait 11.5");
         Assert.Equal(lit, light.intensity);
+        Assert.Equal(0.1f, flare.transform.position.y, 2);
         Run("wait 1");
         Assert.True(light.intensity < lit);
         Run("wait 5");
         Assert.False(flare);
-        var floorFlare = (Rigidbody)Object.Instantiate(Main.flareGunScript.flare, new Vector3(0, 1, 25), Quaternion.identity);
-        floorFlare.velocity = new Vector3(0, -20, 0);
-        Run("wait 0.2");
-        Assert.Equal("DeadFlare", floorFlare.tag);
     }
 }

@@ -159,7 +159,7 @@ public class EnemyScript : MonoBehaviour
 		this.enemySpeed = 0;
 		if ((Vector3.Distance(this.transform.position, this.playerObject.transform.position) < this.enemyAttackDistance)) {
 			this.healthAndPickups.playerHealth = (this.healthAndPickups.playerHealth - 1);
-			if (this.healthAndPickups.heartBeatPlaying) {
+			if (!this.healthAndPickups.heartBeatPlaying) {
 				this.StartCoroutine_Auto(this.healthAndPickups.PlayHeartBeat());
 			}
 			else {

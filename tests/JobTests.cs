@@ -352,14 +352,25 @@ public class JobTests : Game
     public void J16_QueuedHeartbeatsPlayOneAfterAnother()
     {
         StartRun();
+        GetTorchAndMelee();
+        var enemy = TutorialEnemy();
+        enemy.enemyJumped = true;
         var beat = Health.heartBeatAudioSource;
-        Health.heartBeatLength = 2;
-        Run("wait 0.1");
+        Run("go Enemy 1", "wait 1.05");
+        Assert.Equal(4, Health.playerHealth);
         Assert.True(beat.isPlaying);
-        Assert.Equal(1, Health.heartBeatLength);
-        Run("wait 5");
+        Run("wait 1");
+        Assert.Equal((3, 1), (Health.playerHealth, Health.heartBeatLength));
+        enemy.enemySpeedConst = enemy.enemySpeed = 0;
+        Run("go Enemy 5", "wait 4");
         Assert.True(beat.isPlaying);
         Assert.Equal(0, Health.heartBeatLength);
+        Run("wait 4.8");
+        Assert.True(beat.isPlaying);
+        Run("wait 0.5");
+        Assert.False(beat.isPlaying);
+        Health.heartBeatLength = 1;
+        Run("wait 0.1");
         Health.playerHealth = 0;
         Run("wait 0.1");
         Assert.False(beat.isPlaying);

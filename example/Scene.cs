@@ -184,7 +184,8 @@ public static class Scene
         return true;
     }
 
-    /// <summary>Runs one typed command; returns false for one it does not know.</summary>
+    /// <summary>Runs one typed command; returns false for one it does not know, or one whose name or
+    /// number is missing or not a plain decimal.</summary>
     public static bool Do(string line)
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);

@@ -190,8 +190,7 @@ public static class Scene
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return true;
-        float n = 0;
-        bool Number(int i, float fallback)
+        bool Number(int i, float fallback, out float n)
         {
             n = fallback;
             return words.Length <= i || float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out n);
@@ -199,16 +198,16 @@ public static class Scene
         switch (words[0])
         {
             case "wait":
-                if (!Number(1, 1)) return false;
-                Frames(n); return true;
+                if (!Number(1, 1, out float seconds)) return false;
+                Frames(seconds); return true;
             case "press":
                 if (words.Length < 2) return false;
                 Press(words[1]); return true;
             case "click": Press("fire1"); return true;
             case "scroll": Host.Scroll(1); Frames(Step); return true;
             case "go":
-                if (words.Length < 2 || !Number(2, 2)) return false;
-                if (!Go(words[1], n)) Console.WriteLine("no active object " + words[1]);
+                if (words.Length < 2 || !Number(2, 2, out float d)) return false;
+                if (!Go(words[1], d)) Console.WriteLine("no active object " + words[1]);
                 return true;
             case "hud":
                 foreach (var go in Host.Objects())

@@ -160,7 +160,7 @@ public class EnemyScript : MonoBehaviour
 		if ((Vector3.Distance(this.transform.position, this.playerObject.transform.position) < this.enemyAttackDistance)) {
 			this.healthAndPickups.playerHealth = (this.healthAndPickups.playerHealth - 1);
 			if (!this.healthAndPickups.heartBeatPlaying) {
-				this.StartCoroutine_Auto(this.healthAndPickups.PlayHeartBeat());
+				this.healthAndPickups.StartCoroutine_Auto(this.healthAndPickups.PlayHeartBeat());
 			}
 			else {
 				this.healthAndPickups.heartBeatLength = (this.healthAndPickups.heartBeatLength + 1);

@@ -361,8 +361,9 @@ public class JobTests : Game
         Assert.True(beat.isPlaying);
         Run("wait 1");
         Assert.Equal((3, 1), (Health.playerHealth, Health.heartBeatLength));
-        enemy.enemySpeedConst = enemy.enemySpeed = 0;
+        enemy.enemyHealth = 0;
         Run("go Enemy 5", "wait 4");
+        Assert.Empty(Enemies);
         Assert.True(beat.isPlaying);
         Assert.Equal(0, Health.heartBeatLength);
         Run("wait 4.8");

@@ -127,6 +127,11 @@ namespace UnityEngine
             return c;
         }
 
+        internal static void StopCoroutine(MonoBehaviour owner, string name)
+        {
+            foreach (var c in coroutines.Where(c => c.owner == owner && c.name == name)) c.done = true;
+        }
+
         static void Step(Coroutine c)
         {
             if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { c.done = true; return; }

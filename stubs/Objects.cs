@@ -164,6 +164,15 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
         public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
+        // By name, as Unity finds the method on this behaviour; only these can be stopped by name.
+        public Coroutine StartCoroutine(string methodName)
+        {
+            var c = StartCoroutine((IEnumerator)GetType().GetMethod(methodName,
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).Invoke(this, null));
+            c.name = methodName;
+            return c;
+        }
+        public void StopCoroutine(string methodName) => Host.StopCoroutine(this, methodName);
         public static void print(object message) => Debug.Log(message);
 
         internal override void OnCopied() { awoken = false; started = false; }
@@ -173,6 +182,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
+        internal string name;
         internal double resumeAt;
         internal int steppedFrame;
         internal bool done;

@@ -250,7 +250,7 @@ public class MainGameScript : MonoBehaviour
         // Weapon swapping needs both the melee weapon and the flare gun, and ignores input while a
         // swap is still running.
         if (Input.GetAxis("Mouse ScrollWheel") != 0 && meleeWeaponGot && flareGunGot && !weaponIsSwapping)
-            StartCoroutine(WeaponSwap());
+            StartCoroutine("WeaponSwap");
 
         // This runs every frame while the player is dead. GameOver only sets fixed values, so
         // repeating it is harmless.
@@ -505,6 +505,8 @@ public class MainGameScript : MonoBehaviour
         meleeWeapon.SetActive(false);
         torch.SetActive(false);
         enemySpawn.tutorialEnemySpawned = false;
+        // A swap frozen by the game over would otherwise resume in the new run.
+        StopCoroutine("WeaponSwap");
         weaponSwap = false;
         weaponIsSwapping = false;
         flareGunEnabled = false;

@@ -299,6 +299,10 @@ public class JobTests : Game
         Assert.False(Main.meleeWeapon.activeSelf);
         Run("wait 1", "click");
         Assert.NotNull(Obj("Flare"));
+        Run("wait 0.5", "scroll");
+        Health.playerHealth = 0;
+        Run("wait 0.5", "press return", "wait 1");
+        Assert.False(Main.flareGun.activeSelf || Main.meleeWeapon.activeSelf || Main.weaponSwap);
     }
 
     [Fact]

@@ -10,6 +10,8 @@ public class TorchController : MonoBehaviour {
 	public MainGameScript mainGameScript;
 	public GameObject lightCone;
 	public bool torchOnEnemy = false;
+	// How many FreezeEnemy passes are still holding each enemy.
+	public System.Collections.Generic.Dictionary<GameObject, int> enemyFreezes = new System.Collections.Generic.Dictionary<GameObject, int>();
 
 	public void Awake () {
 		// These need objects named "Scripts" (holding MainGameScript) and "LightCone" in the scene
@@ -119,7 +121,8 @@ public class TorchController : MonoBehaviour {
 	}
 	/// <summary>
 	/// Drains one unit per second while lit. The empty check runs before each wait, so a level
-	/// reaching 0 switches the light off on the next pass.
+	/// reaching 0 switches the light off on the next pass and the drain ends there. Switching the
+	/// torch off stops this drain.
 	/// </summary>
 	public IEnumerator TorchBattery () {
 		while(torchOn)
@@ -128,6 +131,7 @@ public class TorchController : MonoBehaviour {
 				light.enabled = false;
 				lightCone.renderer.enabled = false;
 				torchOn = false;
+				yield break;
 			}
 			yield return new WaitForSeconds (1);
 			torchBatteryLevel -= 1;
@@ -138,6 +142,7 @@ public class TorchController : MonoBehaviour {
 			light.enabled = false;
 			lightCone.renderer.enabled = false;
 			torchOn = false;
+			StopCoroutine("TorchBattery");
 		}
 		else {
 			// An empty battery cannot switch the torch back on.
@@ -146,20 +151,28 @@ public class TorchController : MonoBehaviour {
 				light.enabled = true;
 				lightCone.renderer.enabled = true;
 				torchOn = true;
-				StartCoroutine(TorchBattery());
+				StartCoroutine("TorchBattery");
 			}
 		}
 	}
 	/// <summary>
 	/// A lit ray starts this again every frame, so an enemy held in the beam keeps being set to
-	/// zero speed. It moves again about 0.1 s after the beam leaves it.
+	/// zero speed. Only the last pass lets it go, so it moves again about 0.1 s after the beam
+	/// leaves it.
 	/// </summary>
 	public IEnumerator FreezeEnemy (GameObject frEnemy) {
+		int freezes;
+		enemyFreezes.TryGetValue(frEnemy, out freezes);
+		enemyFreezes[frEnemy] = freezes + 1;
 		((EnemyScript)frEnemy.GetComponent(typeof(EnemyScript))).enemySpeed = 0;
 		StartCoroutine(((EnemyScript)frEnemy.GetComponent(typeof(EnemyScript))).EnemyScream());
 		frEnemy.gameObject.animation.Stop();
 		yield return new WaitForSeconds(0.1f);
-		((EnemyScript)frEnemy.GetComponent(typeof(EnemyScript))).enemySpeed = ((EnemyScript)frEnemy.GetComponent(typeof(EnemyScript))).enemySpeedConst;
-		frEnemy.gameObject.animation.Play();
+		enemyFreezes[frEnemy] -= 1;
+		if(enemyFreezes[frEnemy] == 0) {
+			enemyFreezes.Remove(frEnemy);
+			((EnemyScript)frEnemy.GetComponent(typeof(EnemyScript))).enemySpeed = ((EnemyScript)frEnemy.GetComponent(typeof(EnemyScript))).enemySpeedConst;
+			frEnemy.gameObject.animation.Play();
+		}
 	}
 }

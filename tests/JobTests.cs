@@ -85,8 +85,12 @@ public class JobTests : Game
         Run("wait 1");
         Assert.False(torch.torchOn || torch.light.enabled || Obj("LightCone").renderer.enabled);
         Assert.Equal("torchBatteryTexture00", Obj("TorchBatteryLevel").guiTexture.texture.name);
-        Run("press t", "wait 0.1");
+        Run("press t", "wait 1");
         Assert.False(torch.torchOn || torch.light.enabled);
+        Assert.Equal(0, torch.torchBatteryLevel);
+        torch.torchBatteryLevel = 50;
+        Run("press t", "wait 0.5", "press t", "press t", "wait 3.1");
+        Assert.Equal(47, torch.torchBatteryLevel);
     }
 
     [Fact]

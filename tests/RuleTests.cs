@@ -94,7 +94,12 @@ public class RuleTests : Game
         enemy.enemyJumped = true;
         Run("go Enemy 3", "press t", "wait 0.1");
         var held = enemy.transform.position;
-        Run("wait 0.5");
+        for (int i = 0; i < 10; i++)
+        {
+            Run("wait 0.02");
+            Assert.False(enemy.enemySpeed != 0 || enemy.animation.playing);
+        }
+        Run("wait 0.3");
         Assert.Equal(held, enemy.transform.position);
         Assert.True(enemy.enemyScreamed);
         Run("press t", "wait 0.2");

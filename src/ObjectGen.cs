@@ -184,13 +184,17 @@ public class ObjectGen : MonoBehaviour {
 			objects[i].SetActive(false);
 		}
 		
-		// The tutorial table is hidden here, and ObjectReposition only refreshes randomObjectX and
-		// randomObjectZ. The crate is switched on without being moved.
+		// The tutorial table is hidden here, and the crate is switched on at a fresh spot, keeping
+		// its own height.
 		tutorialTable.SetActive(false);
 		
 		ObjectReposition();
 		
 		flareGunCrate.SetActive(true);
+		Vector3 position = flareGunCrate.transform.position;
+		position.x = randomObjectX;
+		position.z = randomObjectZ;
+		flareGunCrate.transform.position = position;
 	}
 	
 	public void GenerateMeleeTutorialRoomObjects ()

@@ -230,6 +230,7 @@ public class JobTests : Game
         Assert.Equal(new[] { 30f, 10f, -6f, 6f }, new[] { Obj("FrontWall").transform.position.z, Obj("EndWall").transform.position.z,
             Obj("LeftWall").transform.position.x, Obj("RightWall").transform.position.x });
         Assert.NotNull(Obj("FlareGunCrate"));
+        Assert.Equal((Props.randomObjectX, Props.randomObjectZ), (Obj("FlareGunCrate").transform.position.x, Obj("FlareGunCrate").transform.position.z));
         Run("go FlareGunCrate", "press e", "wait 0.1");
         Assert.InRange(Rooms.safeRoomCounter, 4, 6);
         Rooms.safeRoomCounter = 4;

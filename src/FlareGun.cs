@@ -136,6 +136,7 @@ public class FlareGun : MonoBehaviour
 		else
 		{
 			Debug.Log ("No Ammo");
+			canShoot = true;
 			reloading = false;
 		}
 	}

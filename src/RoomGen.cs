@@ -599,7 +599,7 @@ public class RoomGen : MonoBehaviour
                 rightLight03.light.enabled = true;
                 rightLight04.light.enabled = true;
                 frontLight.light.enabled = true;
-                endLight.light.enabled = true;
+                endLight.light.enabled = !liftLightsRedOn;     //Unless the lift lights went red during this flicker
                 yield return new WaitForSeconds(0.25f);
 
                 //Changes the audio back to the normal lights hum.

@@ -465,6 +465,7 @@ public class MainGameScript : MonoBehaviour
         flareGunScript.gunAmmo = 2;
         flareGunScript.ammo = 10;
         flareGunScript.canShoot = true;
+        flareGunScript.reloading = false;
         torchScript.torchOn = false;
         torchScript.torchBatteryLevel = 100;
         enemySpawn.numEnemiesAlive = 0;
@@ -549,6 +550,8 @@ public class MainGameScript : MonoBehaviour
             flareGun.animation.Play("GunUp");
             // Shooting is re-enabled only after the gun is raised again.
             flareGunScript.canShoot = true;
+            // A reload that the swap cut short ended with the gun's object; it no longer blocks.
+            flareGunScript.reloading = false;
         }
 
         // The flag is flipped after the swap so the next scroll reverses it.

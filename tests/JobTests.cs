@@ -304,10 +304,12 @@ public class JobTests : Game
         Assert.False(Main.meleeWeapon.activeSelf);
         Run("wait 1", "click");
         Assert.NotNull(Obj("Flare"));
-        Run("wait 0.5", "scroll");
+        Run("wait 1.6", "press r", "scroll", "wait 1.5", "scroll", "wait 0.5", "click");
+        Assert.Equal(0, Main.flareGunScript.gunAmmo);
+        Run("wait 1", "press r", "scroll");
         Health.playerHealth = 0;
         Run("wait 0.5", "press return", "wait 1");
-        Assert.False(Main.flareGun.activeSelf || Main.meleeWeapon.activeSelf || Main.weaponSwap);
+        Assert.False(Main.flareGun.activeSelf || Main.meleeWeapon.activeSelf || Main.weaponSwap || Main.flareGunScript.reloading);
     }
 
     [Fact]

@@ -18,7 +18,7 @@ public class AmbientSoundControl : MonoBehaviour
 	
 	
 	public virtual  void  Start (){
-		this.playerCamera = (GameObject) GameObject.Find("PlayerCamera");
+		this.playerCamera = GameObject.Find("PlayerCamera");
 		object[] getAudioSources = playerCamera.GetComponents(typeof(AudioSource));
 		this.ambientAudioSource01 = (AudioSource)getAudioSources[0];
 		this.ambientAudioSource02 = (AudioSource)getAudioSources[1];

@@ -11,7 +11,7 @@ public class DeathExplosionScript : MonoBehaviour
     public virtual void Start()
     {
         // Destroys the whole effect object three seconds after it starts.
-        UnityEngine.Object.Destroy(gameObject, (float)3);
+        UnityEngine.Object.Destroy(gameObject, 3);
     }
 
     public virtual void Main()

@@ -55,7 +55,7 @@ public class EnemyScript : MonoBehaviour
 		this.enemyJumpDistance = 5;
 		this.enemyHealth = 3;
 		this.enemy = this.gameObject;
-		this.player = (GameObject) GameObject.Find("Player");
+		this.player = GameObject.Find("Player");
 		this.gameObject.audio.Play();
 		this.renderers = this.GetComponentsInChildren<Renderer>();
 	}
@@ -65,7 +65,7 @@ public class EnemyScript : MonoBehaviour
 		if ((!this.enemyKilled && !this.enemyMeleeHit)) {
 			this.enemy.transform.rotation = Quaternion.Slerp(this.enemy.transform.rotation, Quaternion.LookRotation((this.playerObject.transform.position - this.enemy.transform.position)), ((this.enemyRotationSpeed * Time.deltaTime)));
 			this.enemy.transform.eulerAngles = new Vector3(0, this.enemy.transform.eulerAngles.y, 0);
-			this.enemy.transform.position = (this.enemy.transform.position + (((this.enemy.transform.forward * ((float)this.enemySpeed)) * Time.deltaTime)));
+			this.enemy.transform.position = (this.enemy.transform.position + (((this.enemy.transform.forward * this.enemySpeed) * Time.deltaTime)));
 		}
 		if ((((Vector3.Distance(this.transform.position, this.playerObject.transform.position) < this.enemyStartAttackDistance) 
 					&& !this.enemyKilled) 
@@ -98,22 +98,15 @@ public class EnemyScript : MonoBehaviour
 	
 	
 	public virtual  System.Collections.IEnumerator  DestroyEnemy (){
-		Renderer rendererIterator;
 		this.audio.Stop();
 		this.audio.clip = this.enemyDeathClip;
 		this.audio.Play();
 		this.gameObject.rigidbody.useGravity = false;
-		{
-			var rendererArray = this.renderers;
-			var rendererCount = rendererArray.Length;
-			for(var rendererIndex = 0; rendererIndex < rendererCount; ++rendererIndex)
-			{
-				rendererIterator = rendererArray[rendererIndex];
-				rendererIterator.enabled = false;
-			}
+		foreach (Renderer rendererIterator in this.renderers) {
+			rendererIterator.enabled = false;
 		}
 		this.gameObject.collider.enabled = false;
-		GameObject newDeathExplosion = (GameObject) Instantiate(this.deathExplosion, new Vector3(this.transform.position.x, this.player.transform.position.y, this.transform.position.z), this.deathExplosion.transform.rotation);
+		Instantiate(this.deathExplosion, new Vector3(this.transform.position.x, this.player.transform.position.y, this.transform.position.z), this.deathExplosion.transform.rotation);
 		yield return new WaitForSeconds(1);
 		this.enemyDrop = Random.value;
 		this.enemySpawn.numEnemiesAlive = this.enemySpawn.numEnemiesAlive - 1;
@@ -209,37 +202,21 @@ public class EnemyScript : MonoBehaviour
 	
 	public virtual  System.Collections.IEnumerator  EnemyHitFlash (){
 		Material[] materials = this.gameObject.renderer.materials;
-		{ int _ = 0;
-			while (_ < materials.Length) {
-				Material matsIterator = materials[_];
-				Color color = matsIterator.color;
-				color.r = matsIterator.color.r * 10;
-				matsIterator.color = color;
-				Color color2 = matsIterator.color;
-				color2.b = matsIterator.color.b * 10;
-				matsIterator.color = color2;
-				Color color3 = matsIterator.color;
-				color3.g = matsIterator.color.g * 10;
-				matsIterator.color = color3;
-				_++;
-			}
+		foreach (Material matsIterator in materials) {
+			Color color = matsIterator.color;
+			color.r = color.r * 10;
+			color.b = color.b * 10;
+			color.g = color.g * 10;
+			matsIterator.color = color;
 		}
 		this.gameObject.renderer.materials = materials;
 		yield return new WaitForSeconds(0.1f);
-		{ int _ = 0;
-			while (_ < materials.Length) {
-				Material matsIterator2 = materials[_];
-				Color color4 = matsIterator2.color;
-				color4.r = matsIterator2.color.r / 10;
-				matsIterator2.color = color4;
-				Color color5 = matsIterator2.color;
-				color5.b = matsIterator2.color.b / 10;
-				matsIterator2.color = color5;
-				Color color6 = matsIterator2.color;
-				color6.g = matsIterator2.color.g / 10;
-				matsIterator2.color = color6;
-				_++;
-			}
+		foreach (Material matsIterator in materials) {
+			Color color = matsIterator.color;
+			color.r = color.r / 10;
+			color.b = color.b / 10;
+			color.g = color.g / 10;
+			matsIterator.color = color;
 		}
 		this.gameObject.renderer.materials = materials;
 	}

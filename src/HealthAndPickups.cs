@@ -30,8 +30,8 @@ public class HealthAndPickups : MonoBehaviour {
 		// Relies on at least three AudioSources on this object, in order; index 1 is pickups and
 		// index 2 the heartbeat.
 		AudioSource[] audioSource = gameObject.GetComponents<AudioSource>();
-		pickUpAudioSource =  audioSource[1] as AudioSource;
-		heartBeatAudioSource = audioSource[2] as AudioSource;
+		pickUpAudioSource =  audioSource[1];
+		heartBeatAudioSource = audioSource[2];
 		heartBeatAudioSource.loop = true;
 	}
 	

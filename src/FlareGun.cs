@@ -36,12 +36,9 @@ public class FlareGun : MonoBehaviour
 	void Update ()
 	{
 		
-		bool crosshairOn = true;
-		
 		if(mainGameScript.flareGunGot == true && mainGameScript.gameRunning == true)
 		{
-			// crosshairOn is always true here, so this only checks that canShoot is true.
-			if(Input.GetButtonUp ("Fire1") && canShoot == crosshairOn && reloading == false && mainGameScript.weaponSwap == true)
+			if(Input.GetButtonUp ("Fire1") && canShoot == true && reloading == false && mainGameScript.weaponSwap == true)
 				StartCoroutine(ShootFlare());
 		
 			if(Input.GetKeyDown(KeyCode.R) && gunAmmo < 2 && ammo > 0 && reloading == false)

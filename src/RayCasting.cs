@@ -70,8 +70,6 @@ public void Start () {
 
 public void Update() {
 
-	bool willLiftDown = true;
-
 	RaycastHit hit;
 	// Looks up to 5 units ahead from this object's position each frame; every highlight and E-key
 	// pickup below only fires for what is within that range.
@@ -182,8 +180,7 @@ public void Update() {
 
 			StartCoroutine(AddHighlight(hit.collider.gameObject));
 
-			// willLiftDown is always true, so this only means the lift has reached the bottom.
-			if(Input.GetKeyDown(KeyCode.E) && liftDown == willLiftDown) {
+			if(Input.GetKeyDown(KeyCode.E) && liftDown) {
 
 				 StartCoroutine(RoomRespawn());
 			}

@@ -85,31 +85,29 @@ public class TorchController : MonoBehaviour {
 				StartCoroutine(FreezeEnemy(hit9.collider.gameObject));
 		}
 		if(mainGameScript.torchGot && mainGameScript.gameRunning) {
-			bool torchBatteryDown = true;
-			// torchBatteryDown is always true, so each test reduces to its range check. Bands are
-			// 10 wide, so a level of 47 picks texture 04, and only a level of 100 or more reaches
-			// the last branch.
-			if(torchBatteryDown==torchBatteryLevel<10)
+			// Bands are 10 wide, so a level of 47 picks texture 04, and only a level of 100 or more
+			// reaches the last branch.
+			if(torchBatteryLevel<10)
 				mainGameScript.torchBatteryLevel.guiTexture.texture = mainGameScript.torchBatteryTexture00;
-			else if(torchBatteryDown==(torchBatteryLevel>=10 && torchBatteryLevel<20))
+			else if(torchBatteryLevel>=10 && torchBatteryLevel<20)
 				mainGameScript.torchBatteryLevel.guiTexture.texture = mainGameScript.torchBatteryTexture01;
-			else if(torchBatteryDown==(torchBatteryLevel>=20 && torchBatteryLevel<30))
+			else if(torchBatteryLevel>=20 && torchBatteryLevel<30)
 				mainGameScript.torchBatteryLevel.guiTexture.texture = mainGameScript.torchBatteryTexture02;
-			else if(torchBatteryDown==(torchBatteryLevel>=30 && torchBatteryLevel<40))
+			else if(torchBatteryLevel>=30 && torchBatteryLevel<40)
 				mainGameScript.torchBatteryLevel.guiTexture.texture = mainGameScript.torchBatteryTexture03;
-			else if(torchBatteryDown==(torchBatteryLevel>=40 && torchBatteryLevel<50))
+			else if(torchBatteryLevel>=40 && torchBatteryLevel<50)
 				mainGameScript.torchBatteryLevel.guiTexture.texture = mainGameScript.torchBatteryTexture04;
-			else if(torchBatteryDown==(torchBatteryLevel>=50 && torchBatteryLevel<60))
+			else if(torchBatteryLevel>=50 && torchBatteryLevel<60)
 				mainGameScript.torchBatteryLevel.guiTexture.texture = mainGameScript.torchBatteryTexture05;
-			else if(torchBatteryDown==(torchBatteryLevel>=60 && torchBatteryLevel<70))
+			else if(torchBatteryLevel>=60 && torchBatteryLevel<70)
 				mainGameScript.torchBatteryLevel.guiTexture.texture = mainGameScript.torchBatteryTexture06;
-			else if(torchBatteryDown==(torchBatteryLevel>=70 && torchBatteryLevel<80))
+			else if(torchBatteryLevel>=70 && torchBatteryLevel<80)
 				mainGameScript.torchBatteryLevel.guiTexture.texture = mainGameScript.torchBatteryTexture07;
-			else if(torchBatteryDown==(torchBatteryLevel>=80 && torchBatteryLevel<90))
+			else if(torchBatteryLevel>=80 && torchBatteryLevel<90)
 				mainGameScript.torchBatteryLevel.guiTexture.texture = mainGameScript.torchBatteryTexture08;
-			else if(torchBatteryDown==(torchBatteryLevel>=90 && torchBatteryLevel<100))
+			else if(torchBatteryLevel>=90 && torchBatteryLevel<100)
 				mainGameScript.torchBatteryLevel.guiTexture.texture = mainGameScript.torchBatteryTexture09;
-			else if(torchBatteryDown==(torchBatteryLevel>10))
+			else if(torchBatteryLevel>10)
 					mainGameScript.torchBatteryLevel.guiTexture.texture = mainGameScript.torchBatteryTexture10;
 			if(Input.GetKeyDown(KeyCode.T))
 				Torch();

@@ -147,51 +147,42 @@ public class MainGameScript : MonoBehaviour
         // HUD elements are offset from screen centre by half the screen size, pinning them near
         // the corners. For example, at 1920 wide the flare ammo icon moves left by 960 - 50 = 910
         // pixels. This uses the resolution at start only.
-        var flareAmmoPosX = flareAmmo.guiTexture.pixelInset.x - Screen.width / 2 + 50;
-        Rect flareAmmoPosX1 = flareAmmo.guiTexture.pixelInset;
-        flareAmmoPosX1.x = flareAmmoPosX;
-        flareAmmo.guiTexture.pixelInset = flareAmmoPosX1;
+        Rect flareAmmoPosX = flareAmmo.guiTexture.pixelInset;
+        flareAmmoPosX.x = flareAmmo.guiTexture.pixelInset.x - Screen.width / 2 + 50;
+        flareAmmo.guiTexture.pixelInset = flareAmmoPosX;
 
-        var flareAmmoPosY = flareAmmo.guiTexture.pixelInset.y - Screen.height / 2 + 50;
-        Rect flareAmmoPosY1 = flareAmmo.guiTexture.pixelInset;
-        flareAmmoPosY1.y = flareAmmoPosY;
-        flareAmmo.guiTexture.pixelInset = flareAmmoPosY1;
+        Rect flareAmmoPosY = flareAmmo.guiTexture.pixelInset;
+        flareAmmoPosY.y = flareAmmo.guiTexture.pixelInset.y - Screen.height / 2 + 50;
+        flareAmmo.guiTexture.pixelInset = flareAmmoPosY;
 
-        var flareAmmoAllPosX = flareAmmoAll.guiTexture.pixelInset.x + Screen.width / 2 - 60;
-        Rect flareAmmoAllPosX1 = flareAmmoAll.guiTexture.pixelInset;
-        flareAmmoAllPosX1.x = flareAmmoAllPosX;
-        flareAmmoAll.guiTexture.pixelInset = flareAmmoAllPosX1;
+        Rect flareAmmoAllPosX = flareAmmoAll.guiTexture.pixelInset;
+        flareAmmoAllPosX.x = flareAmmoAll.guiTexture.pixelInset.x + Screen.width / 2 - 60;
+        flareAmmoAll.guiTexture.pixelInset = flareAmmoAllPosX;
 
-        var flareAmmoAllPosY = flareAmmoAll.guiTexture.pixelInset.y - Screen.height / 2 + 50;
-        Rect flareAmmoAllPosY1 = flareAmmoAll.guiTexture.pixelInset;
-        flareAmmoAllPosY1.y = flareAmmoAllPosY;
-        flareAmmoAll.guiTexture.pixelInset = flareAmmoAllPosY1;
+        Rect flareAmmoAllPosY = flareAmmoAll.guiTexture.pixelInset;
+        flareAmmoAllPosY.y = flareAmmoAll.guiTexture.pixelInset.y - Screen.height / 2 + 50;
+        flareAmmoAll.guiTexture.pixelInset = flareAmmoAllPosY;
 
-        var ammoTextPosX = ammoText.guiText.pixelOffset.x + Screen.width / 2 - 18;
-        Vector2 ammoTextPosX1 = ammoText.guiText.pixelOffset;
-        ammoTextPosX1.x = ammoTextPosX;
-        ammoText.guiText.pixelOffset = ammoTextPosX1;
+        Vector2 ammoTextPosX = ammoText.guiText.pixelOffset;
+        ammoTextPosX.x = ammoText.guiText.pixelOffset.x + Screen.width / 2 - 18;
+        ammoText.guiText.pixelOffset = ammoTextPosX;
 
-        var ammoTextPoxY = ammoText.guiText.pixelOffset.y - Screen.height / 2 + 62.5f;
-        Vector2 ammoTextPosY1 = ammoText.guiText.pixelOffset;
-        ammoTextPosY1.y = ammoTextPoxY;
-        ammoText.guiText.pixelOffset = ammoTextPosY1;
+        Vector2 ammoTextPosY = ammoText.guiText.pixelOffset;
+        ammoTextPosY.y = ammoText.guiText.pixelOffset.y - Screen.height / 2 + 62.5f;
+        ammoText.guiText.pixelOffset = ammoTextPosY;
 
-        var torchBatteryLevelPosY = torchBatteryLevel.guiTexture.pixelInset.y - Screen.height / 2 + 50;
-        Rect torchBatteryLevelPosY1 = torchBatteryLevel.guiTexture.pixelInset;
-        torchBatteryLevelPosY1.y = torchBatteryLevelPosY;
-        torchBatteryLevel.guiTexture.pixelInset = torchBatteryLevelPosY1;
+        Rect torchBatteryLevelPosY = torchBatteryLevel.guiTexture.pixelInset;
+        torchBatteryLevelPosY.y = torchBatteryLevel.guiTexture.pixelInset.y - Screen.height / 2 + 50;
+        torchBatteryLevel.guiTexture.pixelInset = torchBatteryLevelPosY;
 
         // The blood overlays are pushed 512 pixels beyond the left and right screen edges, so they
         // start off-screen.
-        var leftBloodPos = damageBloodLeft.guiTexture.pixelInset.x - Screen.width / 2 - 512;
         Rect leftBloodPosX = damageBloodLeft.guiTexture.pixelInset;
-        leftBloodPosX.x = leftBloodPos;
+        leftBloodPosX.x = damageBloodLeft.guiTexture.pixelInset.x - Screen.width / 2 - 512;
         damageBloodLeft.guiTexture.pixelInset = leftBloodPosX;
 
-        var rightBloodPos = damageBloodRight.guiTexture.pixelInset.x + Screen.width / 2 + 512;
         Rect rightBloodPosX = damageBloodRight.guiTexture.pixelInset;
-        rightBloodPosX.x = rightBloodPos;
+        rightBloodPosX.x = damageBloodRight.guiTexture.pixelInset.x + Screen.width / 2 + 512;
         damageBloodRight.guiTexture.pixelInset = rightBloodPosX;
 
         weaponSwap = false;
@@ -291,25 +282,21 @@ public class MainGameScript : MonoBehaviour
 
         // The four walls go back to their start positions so the menu view shows the starting
         // room.
-        var frontWallPos = roomGen.fWallStartPos;
-        Vector3 frontWallPos1 = roomGen.frontWall.transform.position;
-        frontWallPos1.z = frontWallPos;
-        roomGen.frontWall.transform.position = frontWallPos1;
+        Vector3 frontWallPos = roomGen.frontWall.transform.position;
+        frontWallPos.z = roomGen.fWallStartPos;
+        roomGen.frontWall.transform.position = frontWallPos;
 
-        var endWallPos = roomGen.eWallStartPos;
-        Vector3 endWallPos1 = roomGen.endWall.transform.position;
-        endWallPos1.z = endWallPos;
-        roomGen.endWall.transform.position = endWallPos1;
+        Vector3 endWallPos = roomGen.endWall.transform.position;
+        endWallPos.z = roomGen.eWallStartPos;
+        roomGen.endWall.transform.position = endWallPos;
 
-        var leftWallPos = roomGen.lWallStartPos;
-        Vector3 leftWallPos1 = roomGen.leftWall.transform.position;
-        leftWallPos1.x = leftWallPos;
-        roomGen.leftWall.transform.position = leftWallPos1;
+        Vector3 leftWallPos = roomGen.leftWall.transform.position;
+        leftWallPos.x = roomGen.lWallStartPos;
+        roomGen.leftWall.transform.position = leftWallPos;
 
-        var rightWallPos = roomGen.rWallStartPos;
-        Vector3 rightWallPos1 = roomGen.rightWall.transform.position;
-        rightWallPos1.x = rightWallPos;
-        roomGen.rightWall.transform.position = rightWallPos1;
+        Vector3 rightWallPos = roomGen.rightWall.transform.position;
+        rightWallPos.x = roomGen.rWallStartPos;
+        roomGen.rightWall.transform.position = rightWallPos;
 
         objectGen.HideObjects();
 
@@ -368,25 +355,21 @@ public class MainGameScript : MonoBehaviour
         atMainMenu = true;
         titleGUI.SetActive(true);
 
-        var frontWallPos = roomGen.fWallStartPos;
-        Vector3 frontWallPos1 = roomGen.frontWall.transform.position;
-        frontWallPos1.z = frontWallPos;
-        roomGen.frontWall.transform.position = frontWallPos1;
+        Vector3 frontWallPos = roomGen.frontWall.transform.position;
+        frontWallPos.z = roomGen.fWallStartPos;
+        roomGen.frontWall.transform.position = frontWallPos;
 
-        var endWallPos = roomGen.eWallStartPos;
-        Vector3 endWallPos1 = roomGen.endWall.transform.position;
-        endWallPos1.z = endWallPos;
-        roomGen.endWall.transform.position = endWallPos1;
+        Vector3 endWallPos = roomGen.endWall.transform.position;
+        endWallPos.z = roomGen.eWallStartPos;
+        roomGen.endWall.transform.position = endWallPos;
 
-        var leftWallPos = roomGen.lWallStartPos;
-        Vector3 leftWallPos1 = roomGen.leftWall.transform.position;
-        leftWallPos1.x = leftWallPos;
-        roomGen.leftWall.transform.position = leftWallPos1;
+        Vector3 leftWallPos = roomGen.leftWall.transform.position;
+        leftWallPos.x = roomGen.lWallStartPos;
+        roomGen.leftWall.transform.position = leftWallPos;
 
-        var rightWallPos = roomGen.rWallStartPos;
-        Vector3 rightWallPos1 = roomGen.rightWall.transform.position;
-        rightWallPos1.x = rightWallPos;
-        roomGen.rightWall.transform.position = rightWallPos1;
+        Vector3 rightWallPos = roomGen.rightWall.transform.position;
+        rightWallPos.x = roomGen.rWallStartPos;
+        roomGen.rightWall.transform.position = rightWallPos;
 
         objectGen.HideObjects();
 
@@ -411,15 +394,13 @@ public class MainGameScript : MonoBehaviour
 
         // The overlay alpha goes back to fully opaque while the overlays stay disabled, so the
         // next run starts from a known colour.
-        int alpha1 = 1;
         Color tempDamageBloodLeft = damageBloodLeft.guiTexture.color;
-        tempDamageBloodLeft.a = alpha1;
+        tempDamageBloodLeft.a = 1;
         damageBloodLeft.guiTexture.color = tempDamageBloodLeft;
 
 
-        int alpha2 = 1;
         Color tempDamageBloodRight = damageBloodRight.guiTexture.color;
-        tempDamageBloodRight.a = alpha2;
+        tempDamageBloodRight.a = 1;
         damageBloodRight.guiTexture.color = tempDamageBloodRight;
     }
 
@@ -474,25 +455,21 @@ public class MainGameScript : MonoBehaviour
         enemySpawn.numEnemies = 0;
 
 
-        var frontWallPos = roomGen.fWallStartPos;
-        Vector3 frontWallPos1 = roomGen.frontWall.transform.position;
-        frontWallPos1.z = frontWallPos;
-        roomGen.frontWall.transform.position = frontWallPos1;
+        Vector3 frontWallPos = roomGen.frontWall.transform.position;
+        frontWallPos.z = roomGen.fWallStartPos;
+        roomGen.frontWall.transform.position = frontWallPos;
 
-        var endWallPos = roomGen.eWallStartPos;
-        Vector3 endWallPos1 = roomGen.endWall.transform.position;
-        endWallPos1.z = endWallPos;
-        roomGen.endWall.transform.position = endWallPos1;
+        Vector3 endWallPos = roomGen.endWall.transform.position;
+        endWallPos.z = roomGen.eWallStartPos;
+        roomGen.endWall.transform.position = endWallPos;
 
-        var leftWallPos = roomGen.lWallStartPos;
-        Vector3 leftWallPos1 = roomGen.leftWall.transform.position;
-        leftWallPos1.x = leftWallPos;
-        roomGen.leftWall.transform.position = leftWallPos1;
+        Vector3 leftWallPos = roomGen.leftWall.transform.position;
+        leftWallPos.x = roomGen.lWallStartPos;
+        roomGen.leftWall.transform.position = leftWallPos;
 
-        var rightWallPos = roomGen.rWallStartPos;
-        Vector3 rightWallPos1 = roomGen.rightWall.transform.position;
-        rightWallPos1.x = rightWallPos;
-        roomGen.rightWall.transform.position = rightWallPos1;
+        Vector3 rightWallPos = roomGen.rightWall.transform.position;
+        rightWallPos.x = roomGen.rWallStartPos;
+        roomGen.rightWall.transform.position = rightWallPos;
 
         // Pickup and tutorial flags are cleared so the weapons must be collected again. The weapon
         // objects are hidden until then.

@@ -6,7 +6,7 @@ using Xunit;
 public class JobTests : Game
 {
     [Fact]
-    public void J01_SplashThenMenu()
+    public void SplashThenMenu()
     {
         var title = Obj("TitleScreen").guiTexture;
         Run("wait 4.9");
@@ -32,7 +32,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J02_EnterStartsTheTutorialRoom()
+    public void EnterStartsTheTutorialRoom()
     {
         Run("wait 5", "press return", "wait 4");
         Assert.True(Main.atMainMenu);
@@ -53,7 +53,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J03_PickUpTorchAndMelee()
+    public void PickUpTorchAndMelee()
     {
         StartRun();
         Run("press e", "wait 0.1");
@@ -71,7 +71,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J04_TorchLightsDrainsAndGoesOut()
+    public void TorchLightsDrainsAndGoesOut()
     {
         StartRun();
         Run("go TorchPickup", "press e", "wait 0.1");
@@ -94,7 +94,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J05_TutorialEnemyTurnsTheLightsRedUntilItDies()
+    public void TutorialEnemyTurnsTheLightsRedUntilItDies()
     {
         StartRun();
         Run("go TorchPickup", "press e", "wait 4");
@@ -112,7 +112,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J06_EnemyChasesAndAttacks()
+    public void EnemyChasesAndAttacks()
     {
         StartRun();
         GetTorchAndMelee();
@@ -135,7 +135,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J07_ThreeMeleeStrikesKill()
+    public void ThreeMeleeStrikesKill()
     {
         StartRun();
         GetTorchAndMelee();
@@ -160,7 +160,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J08_EnemyDeath()
+    public void EnemyDeath()
     {
         StartRun();
         GetTorchAndMelee();
@@ -182,7 +182,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J09_EndDoorOpensOnceTheTutorialIsDone()
+    public void EndDoorOpensOnceTheTutorialIsDone()
     {
         StartRun();
         GetTorchAndMelee();
@@ -198,7 +198,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J10_LiftGoesDownAndComesBackWithTheNextRoom()
+    public void LiftGoesDownAndComesBackWithTheNextRoom()
     {
         StartRun();
         var lift = Obj("EndLift").transform;
@@ -222,7 +222,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J11_RoomsFollowTheTutorialsAndTheSafeRoomCounter()
+    public void RoomsFollowTheTutorialsAndTheSafeRoomCounter()
     {
         StartRun();
         GetTorchAndMelee();
@@ -260,7 +260,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J12_FlareGunShootsAndReloads()
+    public void FlareGunShootsAndReloads()
     {
         ToFlareRoom();
         Assert.True(Main.flareGun.activeSelf && Main.flareTutorialDone);
@@ -288,7 +288,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J13_WheelSwapsWeapons()
+    public void WheelSwapsWeapons()
     {
         ToFlareRoom();
         Run("scroll");
@@ -313,7 +313,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J14_SpawnTriggerStartsARound()
+    public void SpawnTriggerStartsARound()
     {
         ToFlareRoom();
         RandomRoom();
@@ -334,7 +334,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J15_PickupsAddAmmoAndBattery()
+    public void PickupsAddAmmoAndBattery()
     {
         ToFlareRoom();
         var gun = Main.flareGunScript;
@@ -360,7 +360,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J16_QueuedHeartbeatsPlayOneAfterAnother()
+    public void QueuedHeartbeatsPlayOneAfterAnother()
     {
         StartRun();
         GetTorchAndMelee();
@@ -389,7 +389,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J17_DeathShowsTheDepthAndEnterResets()
+    public void DeathShowsTheDepthAndEnterResets()
     {
         StartRun();
         GetTorchAndMelee();
@@ -418,7 +418,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J18_PauseStopsTime()
+    public void PauseStopsTime()
     {
         StartRun();
         Run("press p");
@@ -432,14 +432,14 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J19_EscapeQuits()
+    public void EscapeQuits()
     {
         Run("wait 1", "press escape");
         Assert.True(Host.quitCalled);
     }
 
     [Fact]
-    public void J20_FootstepsWhileWalking()
+    public void FootstepsWhileWalking()
     {
         StartRun();
         var steps = Obj("Player").audio;
@@ -456,7 +456,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J21_AmbientSoundEvery60To240Seconds()
+    public void AmbientSoundEvery60To240Seconds()
     {
         var second = Obj("PlayerCamera").GetComponents<AudioSource>()[1];
         float When()
@@ -472,7 +472,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J22_LightsFlickerThenHum()
+    public void LightsFlickerThenHum()
     {
         var light = Obj("LeftLight01");
         Run("wait 0.06");
@@ -491,14 +491,14 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J23_FpsCounter()
+    public void FpsCounter()
     {
         Run("wait 1");
         Assert.Equal("50.00", Obj("FPS").guiText.text);
     }
 
     [Fact]
-    public void J24_HudMovesToTheCorners()
+    public void HudMovesToTheCorners()
     {
         Run("wait 0.02");
         Assert.Equal((-590f, -310f), (Obj("FlareAmmo").guiTexture.pixelInset.x, Obj("FlareAmmo").guiTexture.pixelInset.y));
@@ -509,7 +509,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J25_TouchingPropsMove()
+    public void TouchingPropsMove()
     {
         StartRun();
         RandomRoom();
@@ -522,7 +522,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J26_FrontDoorOpensAndShuts()
+    public void FrontDoorOpensAndShuts()
     {
         StartRun();
         var door = Obj("FrontDoor").transform;

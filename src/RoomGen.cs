@@ -77,7 +77,6 @@ public class RoomGen : MonoBehaviour
 
         //Setup of the field variable references that are in the inspector.
         playerRoomSpawnPos = GameObject.Find("PlayerRoomSpawn");
-        GameObject endTrigger = GameObject.Find("EndTrigger");
         frontWall = GameObject.Find("FrontWall");
         endWall = GameObject.Find("EndWall");
         leftWall = GameObject.Find("LeftWall");
@@ -684,8 +683,6 @@ public class RoomGen : MonoBehaviour
     //Starts the lift lights to be red, these tell the player their conformation to fight the Shadow Man boss is true.
     public virtual void LiftLightsRedStart (){
         liftLightsRedOn = true;     //Sets some things off
-        float liftLightRedStartPos = liftLightRed.transform.position.y;     //Sets the start pos ot the lights
-        float liftSpotLightRedStartPos = liftSpotLightRed.transform.position.y;
         endLight.light.enabled = false;     // End light goes off
         liftLightRed.light.enabled = true;      //Red lights on...
         liftSpotLightRed.light.enabled = true;
